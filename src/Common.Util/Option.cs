@@ -1,0 +1,20 @@
+using System.Runtime.CompilerServices;
+using Common.Annotations;
+
+namespace Common.Util
+{
+    public static class Option
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [NotNull]
+        public static Contracts.IOption<TValue> Create<TValue>([CanBeNull] TValue value)
+        {
+            if (typeof (TValue).IsValueType)
+            {
+                return new Types.Some<TValue>(value);
+            }
+
+            return value == null ? (Contracts.IOption<TValue>) new Types.None<TValue>() : new Types.Some<TValue>(value);
+        }
+    }
+}

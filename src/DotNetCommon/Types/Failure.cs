@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.CompilerServices;
+
+using Common.Util;
+
+namespace Common.Types{
+    public sealed class Failure : Try
+    {
+        
+        /// <summary>
+        /// Creates a result failure.
+        /// </summary>
+        /// <param name="error">
+        /// The failure error.
+        /// </param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Failure(Exception error)
+        {
+            
+            Error = error;
+            IsFailure = true;
+        }
+    }
+}
