@@ -1,0 +1,26 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Common.Contracts;
+using Common.Util;
+
+namespace Common.Concurrent
+{
+	internal sealed class StaFuture : LimitedParallelRunner, IFuture
+	{
+		private readonly Action _work;
+
+		internal StaFuture(Action work)
+		{
+			_work = work;
+		}
+
+		public event Action<Try> Done;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Start()
+		{
+			RunOnNewThread(ApartmentState.STA, () => Try.To(_work), result => Done(result));
+		}
+	}
+}

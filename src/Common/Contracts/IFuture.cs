@@ -1,0 +1,12 @@
+using System;
+using Common.Util;
+
+namespace Common.Contracts
+{
+    public interface IFuture
+    {
+        event Action<Try> Done;
+
+        void Start();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Contracts
+{
+    public interface IOption<TValue>
+    {
+        bool HasValue { get; }
+
+        TValue Value { get; }
+    }
+}
