@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Text;
 using Common.Util;
@@ -9,7 +10,7 @@ namespace SoftwareUpdater.Shared.Activities
 {
     internal static class GetLatestPackageInfo
     {
-        private const string ServerUrl = "http://softwareupdate.example/package";
+        private static readonly string ServerUrl = Environment.GetEnvironmentVariable("SOFTWAREUPDATER_SERVER_URL") ?? "http://softwareupdate.example/package";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Package Execute(string clientId, string packageName)

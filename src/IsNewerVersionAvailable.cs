@@ -14,7 +14,7 @@ namespace SoftwareUpdater.Shared.Activities
             Models.File latestReleaseFile = request.LatestFile;
             Models.Package latestPackage = request.LatestPackage;
 
-            return IsHigherVersion(localFile.Version, latestPackage.Version)
+            return IsHigherVersion(latestPackage.Version, localFile.Version)
                    || !localFile.Md5.Equals(latestReleaseFile.Md5, StringComparison.InvariantCultureIgnoreCase);
 
         }

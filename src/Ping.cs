@@ -8,7 +8,7 @@ namespace SoftwareUpdater.Shared.Activities
 {
     internal static class Ping
     {
-        private const string LogFilePingUrl = "https://analytics.example/softwareupdater.ping";
+        private static readonly string LogFilePingUrl = Environment.GetEnvironmentVariable("SOFTWAREUPDATER_PING_URL") ?? "https://analytics.example/softwareupdater.ping";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void LogFile(Config config)

@@ -7,7 +7,7 @@ namespace Reporting.Activities
 {
     internal static class Send
     {
-        private const string ExceptionEndpoint = "http://report.example/exception";
+        private static readonly string ExceptionEndpoint = Environment.GetEnvironmentVariable("REPORTING_EXCEPTION_URL") ?? "http://report.example/exception";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SerializedReport(string serializedReport)

@@ -1,6 +1,6 @@
 namespace SoftwareUpdater.Shared.Models
 {
-    internal sealed class Config
+    public sealed class Config
     {
         public string Id { get; set; }
 

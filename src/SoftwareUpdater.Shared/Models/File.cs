@@ -1,6 +1,6 @@
 namespace SoftwareUpdater.Shared.Models
 {
-    internal sealed class File
+    public sealed class File
     {
         public string Md5 { get; set; }
 

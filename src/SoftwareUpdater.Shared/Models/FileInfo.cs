@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 
 namespace SoftwareUpdater.Shared.Models
 {
-    internal sealed class FileInfo
+    public sealed class FileInfo
     {
         public static readonly FileInfo NotPresent = new FileInfo(string.Empty, string.Empty);
 

@@ -1,6 +1,6 @@
 namespace SoftwareUpdater.Shared.Models
 {
-    internal sealed class Package
+    public sealed class Package
     {
         public string Version { get; set; }
 
