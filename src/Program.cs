@@ -34,6 +34,12 @@ namespace SoftwareUpdater
                 {
                     string downloadPath = Path.GetTempFileName();
                     Download.File(new Uri(latestPackage.File.Url), downloadPath);
+                    if (!Hash.Md5FromFile(downloadPath).Equals(latestPackage.File.Md5, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        System.IO.File.Delete(downloadPath);
+                        throw new InvalidDataException("The downloaded file does not match the published MD5.");
+                    }
+
                     Replace.File(config.FilePath, downloadPath);
                 }
 

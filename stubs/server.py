@@ -3,7 +3,8 @@ ping and the exception report server. Python 3 standard library only; for local 
 
     python3 stubs/server.py PORT PACKAGES_DIR
 
-Listens on 127.0.0.1. PACKAGES_DIR holds releases as <package>/<version>/<file>.
+Listens on 127.0.0.1. PACKAGES_DIR holds releases as <package>/<version>/<file>; a <file>.md5 beside
+a release holds its published MD5, which is otherwise computed from the file.
   POST /package               PackageInfoRequest JSON -> Package JSON of the highest version, 404 if unknown
   GET  /files/<path>          a release file, gzip-encoded when the request accepts gzip
   GET  /softwareupdater.ping  200, prints the User-Agent
@@ -35,6 +36,10 @@ def latest_package(name):
     file_name = sorted(os.listdir(os.path.join(package_dir, version)))[0]
     with open(os.path.join(package_dir, version, file_name), 'rb') as release:
         md5 = hashlib.md5(release.read()).hexdigest()
+    published = os.path.join(package_dir, version, file_name + '.md5')
+    if os.path.isfile(published):
+        with open(published) as md5_file:
+            md5 = md5_file.read().strip()
     url = 'http://127.0.0.1:%d/files/%s/%s/%s' % (PORT, name, version, file_name)
     return {'Version': version, 'File': {'Md5': md5, 'Url': url}}
 

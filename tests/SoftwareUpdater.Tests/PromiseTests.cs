@@ -46,6 +46,28 @@ namespace SoftwareUpdater.Tests
         }
 
         [Fact]
+        public void CallbacksRegisteredWhileTheWorkCompletesAreAllCalled()
+        {
+            for (int round = 0; round < 100; round++)
+            {
+                ManualResetEventSlim gate = new ManualResetEventSlim();
+                int calls = 0;
+                IPromise<int> promise = Do.Async(() => { gate.Wait(); return 1; });
+                for (int i = 0; i < 20000; i++)
+                {
+                    if (i == 100)
+                    {
+                        gate.Set();
+                    }
+
+                    promise.OnSuccess(value => Interlocked.Increment(ref calls));
+                }
+
+                ServerFixture.WaitUntil(() => Volatile.Read(ref calls) == 20000, "round " + round + " lost a callback");
+            }
+        }
+
+        [Fact]
         public void SettledPromiseRefusesToBeSettledAgain()
         {
             int value = 0;

@@ -24,6 +24,9 @@ namespace SoftwareUpdater.Tests
             string packages = Directory.CreateDirectory(Path.Combine(Folder, "packages")).FullName;
             WriteRelease(packages, "1.0", OldScript);
             WriteRelease(packages, "2.0", NewScript);
+            string corrupt = Directory.CreateDirectory(Path.Combine(packages, "corrupt", "2.0")).FullName;
+            System.IO.File.WriteAllText(Path.Combine(corrupt, "tool.sh"), NewScript);
+            System.IO.File.WriteAllText(Path.Combine(corrupt, "tool.sh.md5"), "00000000000000000000000000000000");
 
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Threading.Tasks;
 using Common.Extensions;
 using Common.Types;
 using Common.Util;
 using Reporting.Activities;
 using Reporting.Models;
+using SoftwareUpdater.Shared.Activities;
 using SoftwareUpdater.Shared.Models;
 using Xunit;
 
@@ -47,6 +49,18 @@ namespace SoftwareUpdater.Tests
         }
 
         [Fact]
+        public void MainKeepsTheLocalFileWhenTheDownloadDoesNotMatchThePublishedMd5()
+        {
+            string program = LocalProgram("corrupt", ServerFixture.OldScript);
+
+            Assert.Equal(1, Program.Main(new[] { WriteConfig("client-corrupt", "corrupt", program) }));
+
+            ExceptionReport report = Json.Deserialize<ExceptionReport>(_server.WaitForLine(line => line.Contains("\"Id\":\"client-corrupt\"")));
+            Assert.Equal("InvalidDataException", report.ExceptionName);
+            Assert.Equal(ServerFixture.OldScript, System.IO.File.ReadAllText(program));
+        }
+
+        [Fact]
         public void MainReportsAnUnknownPackageWithTheConfigId()
         {
             string program = LocalProgram("unknown", ServerFixture.OldScript);
@@ -56,6 +70,15 @@ namespace SoftwareUpdater.Tests
             ExceptionReport report = Json.Deserialize<ExceptionReport>(_server.WaitForLine(line => line.Contains("\"Id\":\"client-unknown\"")));
             Assert.Equal("WebException", report.ExceptionName);
             Assert.False(System.IO.File.Exists(program + ".out"));
+        }
+
+        [Fact]
+        public void RunProgramWaitsForAProgramThatWritesMoreThanAPipeHolds()
+        {
+            Task<int> run = Task.Run(() => RunProgram.AndWaitForExitCode("/bin/sh", "-c \"head -c 200000 /dev/zero; head -c 200000 /dev/zero >&2; exit 3\""));
+
+            Assert.True(run.Wait(15000));
+            Assert.Equal(3, run.Result);
         }
 
         [Fact]

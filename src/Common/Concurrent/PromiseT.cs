@@ -16,6 +16,7 @@ namespace Common.Concurrent
         private readonly IFuture<TResult> _worker;
         private bool _isResolved;
         private Try<TResult> _result;
+        private readonly object _sync = new object();
 
         internal Promise(Func<TResult> work, System.Threading.ApartmentState apartmentState = System.Threading.ApartmentState.MTA)
 		{
@@ -29,48 +30,60 @@ namespace Common.Concurrent
 
 	    public void OnComplete(Action<Try<TResult>> callback)
 		{
-            if (_isResolved && _result != null)
+            lock (_sync)
             {
-                callback(_result);
-                return;
-            }
+                if (_isResolved && _result != null)
+                {
+                    callback(_result);
+                    return;
+                }
 
-            _onCompleteCallbacks.Add(callback);
+                _onCompleteCallbacks.Add(callback);
+            }
 		}
 
         public void OnFailure(Action<Exception> callback)
 		{
-		    if (_isResolved && _result != null && _result.IsFailure)
-		    {
-                callback(_result.Error);
-                return;
-		    }
+            lock (_sync)
+            {
+		        if (_isResolved && _result != null && _result.IsFailure)
+		        {
+                    callback(_result.Error);
+                    return;
+		        }
 
-            _onFailureCallbacks.Add(callback);
+                _onFailureCallbacks.Add(callback);
+            }
 		}
 
 		public void OnSuccess(Action<TResult> callback) 
 		{
-		    if (_isResolved && _result != null && _result.IsSuccess)
-		    {
-                callback(_result.Value);
-                return;
-		    }
+            lock (_sync)
+            {
+		        if (_isResolved && _result != null && _result.IsSuccess)
+		        {
+                    callback(_result.Value);
+                    return;
+		        }
 
-            _onSuccessCallbacks.Add(callback);
+                _onSuccessCallbacks.Add(callback);
+            }
 		}
 
 		public void Fail(Exception error) 
 		{
-		    if (_isResolved)
-		    {
-                throw new InvalidAsynchronousStateException("Promise is already resolved");
-		    }
+            lock (_sync)
+            {
+		        if (_isResolved)
+		        {
+                    throw new InvalidAsynchronousStateException("Promise is already resolved");
+		        }
 
-		    _isResolved = true;
-		    _result = new Failure<TResult>(error);
-            _onCompleteCallbacks.ForEach(c => c(_result));
-            _onFailureCallbacks.ForEach(c => c(error));
+		        _isResolved = true;
+		        _result = new Failure<TResult>(error);
+                _onCompleteCallbacks.ForEach(c => c(_result));
+                _onFailureCallbacks.ForEach(c => c(error));
+            }
 		}
 
 		public void Resolve()
@@ -86,29 +99,35 @@ namespace Common.Concurrent
 
         public void Succeed(TResult value)
         {
-            if (_isResolved)
+            lock (_sync)
             {
-                throw new InvalidAsynchronousStateException("Promise is already resolved");
-            }
+                if (_isResolved)
+                {
+                    throw new InvalidAsynchronousStateException("Promise is already resolved");
+                }
 
-            _isResolved = true;
-            _result = new Success<TResult>(value);
-            _onCompleteCallbacks.ForEach(c => c(_result));
-            _onSuccessCallbacks.ForEach(c => c(value));
+                _isResolved = true;
+                _result = new Success<TResult>(value);
+                _onCompleteCallbacks.ForEach(c => c(_result));
+                _onSuccessCallbacks.ForEach(c => c(value));
+            }
         }
 
         private void CheckResult(Try<TResult> obj)
         {
-		    _result = obj;
-            _onCompleteCallbacks.ForEach(c => c(_result));
+            lock (_sync)
+            {
+		        _result = obj;
+                _onCompleteCallbacks.ForEach(c => c(_result));
 
-		    if (obj.IsSuccess)
-            {
-                _onSuccessCallbacks.ForEach(c => c(_result.Value));
-            }
-            else
-            {
-                _onFailureCallbacks.ForEach(c => c(_result.Error));
+		        if (obj.IsSuccess)
+                {
+                    _onSuccessCallbacks.ForEach(c => c(_result.Value));
+                }
+                else
+                {
+                    _onFailureCallbacks.ForEach(c => c(_result.Error));
+                }
             }
         }
     }

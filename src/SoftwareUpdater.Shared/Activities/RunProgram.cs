@@ -31,9 +31,9 @@ namespace SoftwareUpdater.Shared.Activities
                 Arguments = arguments,
                 UseShellExecute = false,
                 CreateNoWindow = true,
-                RedirectStandardError = true,
+                RedirectStandardError = false,
                 RedirectStandardInput = true,
-                RedirectStandardOutput = true
+                RedirectStandardOutput = false
             };
         }
     }
