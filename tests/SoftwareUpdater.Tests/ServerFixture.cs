@@ -22,10 +22,9 @@ namespace SoftwareUpdater.Tests
         {
             Folder = Directory.CreateTempSubdirectory("softwareupdater").FullName;
             string packages = Directory.CreateDirectory(Path.Combine(Folder, "packages")).FullName;
-            WriteRelease(packages, "1.0", OldScript);
-            WriteRelease(packages, "2.0", NewScript);
-            string corrupt = Directory.CreateDirectory(Path.Combine(packages, "corrupt", "2.0")).FullName;
-            System.IO.File.WriteAllText(Path.Combine(corrupt, "tool.sh"), NewScript);
+            WriteRelease(packages, "tool", "1.0", OldScript);
+            WriteRelease(packages, "tool", "2.0", NewScript);
+            string corrupt = WriteRelease(packages, "corrupt", "2.0", NewScript);
             System.IO.File.WriteAllText(Path.Combine(corrupt, "tool.sh.md5"), "00000000000000000000000000000000");
 
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -93,10 +92,11 @@ namespace SoftwareUpdater.Tests
             }
         }
 
-        private static void WriteRelease(string packages, string version, string content)
+        private static string WriteRelease(string packages, string package, string version, string content)
         {
-            string folder = Directory.CreateDirectory(Path.Combine(packages, "tool", version)).FullName;
+            string folder = Directory.CreateDirectory(Path.Combine(packages, package, version)).FullName;
             System.IO.File.WriteAllText(Path.Combine(folder, "tool.sh"), content);
+            return folder;
         }
 
         private static string FindServerScript()
