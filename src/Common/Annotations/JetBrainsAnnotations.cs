@@ -121,7 +121,7 @@ namespace Common.Annotations
     public sealed class RazorSectionAttribute : Attribute { 
 
         /// <summary>
-        /// Initializes a new instance of <see cref="T:Common.Annotations.RazorSectionAttribute"/>
+        /// Initializes a new instance of <see cref="RazorSectionAttribute"/>
         /// </summary>
         public RazorSectionAttribute() { }
     }
