@@ -27,7 +27,7 @@ namespace SoftwareUpdater.Shared.Activities
             using (WebClient webClient = new WebClient())
             {
                 webClient.Headers["User-Agent"] = userAgent;
-                using (webClient.OpenRead(LogFilePingUrl)){}
+                using (webClient.OpenRead(url)){}
             }
         }
     }
