@@ -14,7 +14,7 @@ namespace Common.Util
                 return new Types.Some<TValue>(value);
             }
 
-            return value == null ? (Contracts.IOption<TValue>) new Types.None<TValue>() : new Types.Some<TValue>(value);
+            return value == null ? new Types.None<TValue>() : new Types.Some<TValue>(value);
         }
     }
 }
