@@ -47,8 +47,7 @@ namespace SoftwareUpdater.Shared.Activities
                 return false;
             }
 
-            int compare = packageVersion.CompareTo(localVersion);
-            return compare > 0;
+            return packageVersion.CompareTo(localVersion) > 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

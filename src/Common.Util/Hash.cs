@@ -58,8 +58,7 @@ namespace Common.Util
                 StringBuilder builder = new StringBuilder();
                 for (int i = 0; i < hash.Length; i++)
                 {
-                    string code = hash[i].ToString("x2");
-                    builder.Append(code);
+                    builder.Append(hash[i].ToString("x2"));
                 }
 
                 return builder.ToString();

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Runtime.Serialization.Json;
 using System.Text;
@@ -15,9 +14,7 @@ namespace Common.Util
         public static string Serialize<TObjectToConvert>([NotNull] TObjectToConvert obj) where TObjectToConvert : class
         {
             Require.That(obj.IsNotNull(), "Provided object is null");
-            Type typeToConvert = typeof(TObjectToConvert);
-
-            DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeToConvert);
+            DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(TObjectToConvert));
 
             using (MemoryStream stream = new MemoryStream())
             {
@@ -33,10 +30,9 @@ namespace Common.Util
         {
             Require.That(string.IsNullOrEmpty(json).IsFalse(), "Provided json string is null or empty.");
 
-            Type type = typeof(TResult);
             using (MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(json)))
             {
-                DataContractJsonSerializer serializer = new DataContractJsonSerializer(type);
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(TResult));
                 return serializer.ReadObject(ms) as TResult;
             }
         }

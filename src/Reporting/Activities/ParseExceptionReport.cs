@@ -14,7 +14,7 @@ namespace Reporting.Activities
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static ExceptionReport From(Exception error, string id)
         {
-            ExceptionReport report = new ExceptionReport
+            return new ExceptionReport
             {
                 Id = id,
                 ApplicationName = GetApplicationName(),
@@ -29,8 +29,6 @@ namespace Reporting.Activities
                 Message = GetErrorMessage(error),
                 StackTrace = CollectInnerExceptionStackTraces(error.StackTrace, error)
             };
-
-            return report;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
