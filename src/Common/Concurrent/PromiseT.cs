@@ -113,14 +113,14 @@ namespace Common.Concurrent
             }
         }
 
-        private void CheckResult(Try<TResult> obj)
+        private void CheckResult(Try<TResult> result)
         {
             lock (_sync)
             {
-		        _result = obj;
+		        _result = result;
                 _onCompleteCallbacks.ForEach(c => c(_result));
 
-		        if (obj.IsSuccess)
+		        if (result.IsSuccess)
                 {
                     _onSuccessCallbacks.ForEach(c => c(_result.Value));
                 }

@@ -112,11 +112,11 @@ namespace Common.Util {
         [NotNull]
         public static IPromise<IEnumerable<Try<TResult>>> Parallel<TResult>([NotNull] IEnumerable<Func<TResult>> functions,
                                                                             ApartmentState state = ApartmentState.MTA) {
-            var actionsCopy = functions.ToList();
-            var promises = actionsCopy.Select(action => Concurrent.Promises.CreateFor(action, state));
+            var functionsCopy = functions.ToList();
+            var promises = functionsCopy.Select(function => Concurrent.Promises.CreateFor(function, state));
             return Concurrent.Promises.Do(Lambda.Create(() => {
                 var results = new List<Try<TResult>>();
-                var numActions = actionsCopy.Count;
+                var numActions = functionsCopy.Count;
                 foreach (var promise in promises) {
                     promise.OnComplete(r => {
                         lock (results) {
