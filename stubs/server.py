@@ -34,12 +34,13 @@ def latest_package(name):
         return None
     version = max(versions, key=version_key)
     file_name = sorted(os.listdir(os.path.join(package_dir, version)))[0]
-    with open(os.path.join(package_dir, version, file_name), 'rb') as release:
-        md5 = hashlib.md5(release.read()).hexdigest()
     published = os.path.join(package_dir, version, file_name + '.md5')
     if os.path.isfile(published):
         with open(published) as md5_file:
             md5 = md5_file.read().strip()
+    else:
+        with open(os.path.join(package_dir, version, file_name), 'rb') as release:
+            md5 = hashlib.md5(release.read()).hexdigest()
     url = 'http://127.0.0.1:%d/files/%s/%s/%s' % (PORT, name, version, file_name)
     return {'Version': version, 'File': {'Md5': md5, 'Url': url}}
 
